@@ -7,7 +7,7 @@ namespace DaoGenerator
 	public class DaoInterfaceFileGenerator
 	{
 		//The directory where the dao interface files will be output
-		private const string DAO_DIRECTORY = @"GeneratedFiles\Model\Dao\";
+		private const string DAO_DIRECTORY = @"GeneratedFiles/Model/Dao/";
 
 		#region Constructors
 		/// <summary>
@@ -41,7 +41,7 @@ namespace DaoGenerator
 		public void Execute(System.Collections.Generic.IEnumerable<string> selectedClassNames)
 		{
 			//Get the Template
-			TextReader tr = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"\TemplateFiles\DaoInterfaceFile.template");
+			TextReader tr = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"/TemplateFiles/DaoInterfaceFile.template");
 
 			//Read all the text from the template file
 			string fileContent = tr.ReadToEnd();			
@@ -76,7 +76,7 @@ namespace DaoGenerator
 				Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + DAO_DIRECTORY);
 
 				//Create the dao interface file
-				TextWriter twriter = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"GeneratedFiles\Model\Dao\I" + daoClassName + "Dao.cs");
+				TextWriter twriter = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"GeneratedFiles/Model/Dao/I" + daoClassName + "Dao.cs");
 
 				//Now write the file
 				twriter.Write(tempFileContent);

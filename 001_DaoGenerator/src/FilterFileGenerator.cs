@@ -10,7 +10,7 @@ namespace DaoGenerator
 	public class FilterFileGenerator
 	{
 		//The directory where the filter files will be output
-		private const string DAO_DIRECTORY = @"GeneratedFiles\Model\Dao\";
+		private const string DAO_DIRECTORY = @"GeneratedFiles/Model/Dao/";
 
 		#region Constructors
 		/// <summary>
@@ -44,7 +44,7 @@ namespace DaoGenerator
 		public void Execute(System.Collections.Generic.IEnumerable<string> selectedClassNames)
 		{
 			//GEt the Template
-			TextReader tr = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"\TemplateFiles\FilterFile.template");
+			TextReader tr = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"/TemplateFiles/FilterFile.template");
 
 			//Read all the text from the template file
 			string fileContent = tr.ReadToEnd();

@@ -7,7 +7,7 @@ namespace DaoGenerator
 	public class FilterFillFileGenerator
 	{
 		//The directory where the filter fill will be output
-		private const string DAO_SUPPORT_DIRECTORY = @"GeneratedFiles\Model\Dao\Support\";
+		private const string DAO_SUPPORT_DIRECTORY = @"GeneratedFiles/Model/Dao/Support/";
 
 		//Define the standard FilterExtensions class wrapper
 		private const string FILTER_EXTENSIONS_CLASS_WRAPPER = 
@@ -57,7 +57,7 @@ namespace {NAMESPACE}
 		public void Execute(System.Collections.Generic.IEnumerable<string> selectedClassNames)
 		{
 			//Get the Template
-			TextReader tr = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"\TemplateFiles\FilterFillFile.template");
+			TextReader tr = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"/TemplateFiles/FilterFillFile.template");
 
 			//Read all the text from the template file
 			string fileContent = tr.ReadToEnd();			
@@ -107,7 +107,7 @@ namespace {NAMESPACE}
 			Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + DAO_SUPPORT_DIRECTORY);
 
 			//Create the method file
-			TextWriter twriter = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"GeneratedFiles\Model\Dao\Support\FilterExtensions.cs");
+			TextWriter twriter = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"GeneratedFiles/Model/Dao/Support/FilterExtensions.cs");
 
 			//Now write the file
 			twriter.Write(tempOutputContent);

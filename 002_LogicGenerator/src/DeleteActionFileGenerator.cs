@@ -7,7 +7,7 @@ namespace LogicGenerator
     {
         #region Fields
 
-        private const string DIRECTORY = @"GeneratedFiles\Logic\";
+        private const string DIRECTORY = @"GeneratedFiles/Logic/";
 
         #endregion Fields
 
@@ -38,7 +38,7 @@ namespace LogicGenerator
 
         public void Execute(System.Collections.Generic.IEnumerable<String> selectedClassNames)
         {
-            var reader = new System.IO.StreamReader(AppDomain.CurrentDomain.BaseDirectory+@"\TemplateFiles\DeleteActionFile.template");
+            var reader = new System.IO.StreamReader(AppDomain.CurrentDomain.BaseDirectory+@"/TemplateFiles/DeleteActionFile.template");
             var template = reader.ReadToEnd();
 
             System.IO.TextWriter writer;
@@ -60,7 +60,7 @@ namespace LogicGenerator
 
                System.IO.Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory+DIRECTORY);
 
-                writer = new System.IO.StreamWriter(AppDomain.CurrentDomain.BaseDirectory+@"GeneratedFiles\Logic\Delete" + name + "Action.cs");
+                writer = new System.IO.StreamWriter(AppDomain.CurrentDomain.BaseDirectory+@"GeneratedFiles/Logic/Delete" + name + "Action.cs");
                 writer.Write(s);
                 writer.Flush();
                 writer.Close();

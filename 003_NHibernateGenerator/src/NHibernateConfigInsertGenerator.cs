@@ -14,7 +14,7 @@ namespace NHibernateGenerator {
 			Assembly = assembly;
 		}
 
-		private const string DIRECTORY = @"GeneratedFiles\";
+		private const string DIRECTORY = @"GeneratedFiles/";
 
 		public Assembly Assembly { get; set; }
 
@@ -40,7 +40,7 @@ namespace NHibernateGenerator {
 			#endregion
 
 			Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY);
-			var sw = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"GeneratedFiles\hibernate.addition.cfg.xml");
+			var sw = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"GeneratedFiles/hibernate.addition.cfg.xml");
 			sw.Write(fileContents);
 			sw.Flush();
 			sw.Close();

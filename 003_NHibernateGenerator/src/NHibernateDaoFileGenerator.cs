@@ -16,13 +16,13 @@ namespace NHibernateGenerator
             Assembly = assembly;
         }
 
-        private const string NHIBERNATE_DAO_DIRECTORY = @"GeneratedFiles\Model\Dao\";
+        private const string NHIBERNATE_DAO_DIRECTORY = @"GeneratedFiles/Model/Dao/";
 
         public Assembly Assembly { get; set; }
 
         public void Execute(IEnumerable<string> selectedClassNames)
         {
-            var sr = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"\TemplateFiles\NHibernateDaoFile.template");
+            var sr = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"/TemplateFiles/NHibernateDaoFile.template");
             string template = sr.ReadToEnd();
 
             foreach (string selectedClassName in selectedClassNames)
@@ -42,7 +42,7 @@ namespace NHibernateGenerator
                 fileContents = fileContents.Replace("{ID_TYPE}", idType);
 
                 Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + NHIBERNATE_DAO_DIRECTORY);
-                var sw = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"GeneratedFiles\Model\Dao\Nh" + className + @"Dao.cs");
+                var sw = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + @"GeneratedFiles/Model/Dao/Nh" + className + @"Dao.cs");
                 sw.Write(fileContents); sw.Flush(); sw.Close();
             }
         }

@@ -41,7 +41,7 @@ namespace NHibernateGenerator
             Assembly = assembly;
         }
 
-        private const string NHIBERNATE_DIRECTORY = @"GeneratedFiles\Model\Dao\NHibernate\";
+        private const string NHIBERNATE_DIRECTORY = @"GeneratedFiles/Model/Dao/NHibernate/";
 
         private Type currentClassType;
 
@@ -50,7 +50,7 @@ namespace NHibernateGenerator
         public void Execute(IEnumerable<string> selectedClassNames)
         {
             // read in the template file
-            var sr = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"\TemplateFiles\NHibernateMappingFile.template");
+            var sr = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"/TemplateFiles/NHibernateMappingFile.template");
             string template = sr.ReadToEnd();
             // generate file for each class name
             foreach (string selectedClassName in selectedClassNames)

@@ -9,7 +9,7 @@ namespace WebViewGenerator
 
     public class ErrorDictionaryFileGenerator
     {
-        private const string DIRECTORY = "GeneratedFiles\\Logic\\";
+        private const string DIRECTORY = "GeneratedFiles/Logic/";
 
 
         public ErrorDictionaryFileGenerator()
@@ -27,10 +27,10 @@ namespace WebViewGenerator
 
         public void Execute(IEnumerable<string> selectedClassNames, int prependStateNumberStart)
         {
-            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "\\TemplateFiles\\ErrorDictionary.template");
+            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "/TemplateFiles/ErrorDictionary.template");
             string content = file.ReadToEnd();
             Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY);
-            TextWriter writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles\\Logic\\ErrorDictionary." + prependStateNumberStart + ".cs");
+            TextWriter writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles/Logic/ErrorDictionary." + prependStateNumberStart + ".cs");
             string parsedContent;
             Type type;
             string className;

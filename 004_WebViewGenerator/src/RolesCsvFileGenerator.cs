@@ -9,7 +9,7 @@ namespace WebViewGenerator
 
     public class RolesCsvFileGenerator
     {
-        private const string DIRECTORY = "GeneratedFiles\\Web\\Utilities\\";
+        private const string DIRECTORY = "GeneratedFiles/Web/Utilities/";
 
 
         public RolesCsvFileGenerator()
@@ -27,10 +27,10 @@ namespace WebViewGenerator
 
         public void Execute(IEnumerable<string> selectedClassNames, int prependStateNumberStart)
         {
-            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "\\TemplateFiles\\RolesCsv.template");
+            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "/TemplateFiles/RolesCsv.template");
             string content = file.ReadToEnd();
             Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY);
-            TextWriter writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles\\Web\\Utilities\\Roles" + prependStateNumberStart + ".csv");
+            TextWriter writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles/Web/Utilities/Roles" + prependStateNumberStart + ".csv");
             string parsedContent;
             Type type;
             string className;

@@ -9,7 +9,7 @@ namespace WebViewGenerator
 
     public class StatesConfigFileGenerator
     {
-        private const string DIRECTORY = "GeneratedFiles\\Web\\States\\";
+        private const string DIRECTORY = "GeneratedFiles/Web/States/";
 
 
         public StatesConfigFileGenerator()
@@ -27,7 +27,7 @@ namespace WebViewGenerator
 
         public void Execute(IEnumerable<string> selectedClassNames, int prependStateNumberStart)
         {
-            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "\\TemplateFiles\\StatesGraph.graphml");
+            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "/TemplateFiles/StatesGraph.graphml");
             string content = file.ReadToEnd();
             TextWriter writer;
             int prependStateNumber = prependStateNumberStart;

@@ -11,12 +11,12 @@ namespace WebViewGenerator
     {
         private const string ERROR_DATE_MESSAGE = "{FIELD_NAME} must be in the form a date, i.e. 12/21/2009.";
         private const string ERROR_DEFINITION = "\t<Error id=\"{ERROR_ID}\" type=\"validation\" formField=\"{FIELD_NAME}\">{MESSAGE}</Error>";
-        private const string ERROR_DICTIONARY_DIRECTORY = "GeneratedFiles\\Web\\Content\\v1\\us\\";
+        private const string ERROR_DICTIONARY_DIRECTORY = "GeneratedFiles/Web/Content/v1/us/";
         private const string ERROR_FLOAT_MESSAGE = "{FIELD_NAME} must be in a form of a decimal number.";
         private const string ERROR_INT_MESSAGE = "{FIELD_NAME} must be in a form of an integer.";
         private const string REGEXP_RULE = "\t\t\t<regex field=\"{PROPERTY_NAME_LOWER}\" ErrorId=\"{ERROR_ID}\">\r\n\t\t\t\t<properties>\r\n\t\t\t\t\t<pattern>{REGEXP}</pattern>\r\n\t\t\t\t</properties>\r\n\t\t\t</regex>";
         private const string REQUIRED_RULE = "\t\t<and>\r\n{REGEXP_RULE}\r\n\t\t\t<regex field=\"{PROPERTY_NAME_LOWER}\" ErrorId=\"100\">\r\n\t\t\t\t<properties>\r\n\t\t\t\t\t<pattern>\\S</pattern>\r\n\t\t\t\t</properties>\r\n\t\t\t</regex>\r\n\t\t</and>";
-        private const string VALIDATOR_DIRECTORY = "GeneratedFiles\\Web\\Validators\\";
+        private const string VALIDATOR_DIRECTORY = "GeneratedFiles/Web/Validators/";
         private Type classType;
         private string currentClass = "";
         private string errorDictionaryFile;
@@ -40,7 +40,7 @@ namespace WebViewGenerator
 
         public void Execute(IEnumerable<string> selectedClassNames, int prependStateNumberStart)
         {
-            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "\\TemplateFiles\\ValidatorFile.template");
+            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "/TemplateFiles/ValidatorFile.template");
             string content = file.ReadToEnd();
             prependStateNumber = prependStateNumberStart;
             errorDictionaryFile = "<?xml version=\"1.0\" encoding=\"utf-8\" ?>\r\n<ErrorList>";
@@ -74,7 +74,7 @@ namespace WebViewGenerator
 
             errorDictionaryFile += "</ErrorList>";
             Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + ERROR_DICTIONARY_DIRECTORY);
-            writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles\\Web\\Content\\v1\\us\\ErrorDictionary." + prependStateNumberStart + ".xml");
+            writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles/Web/Content/v1/us/ErrorDictionary." + prependStateNumberStart + ".xml");
             writer.Write(errorDictionaryFile);
             writer.Flush();
             writer.Close();

@@ -9,7 +9,7 @@ namespace WebViewGenerator.PagesGenerators
 
     public class EditPageFileGenerator
     {
-        private const string DIRECTORY = "GeneratedFiles\\Web\\Pages\\v1\\default\\Admin\\";
+        private const string DIRECTORY = "GeneratedFiles/Web/Pages/v1/default/Admin/";
         private const string SINGLE_FIELD = "\t\t\t\t<dt><label for=\"{CLASS_NAME_LOWER}-{FIELD_NAME_LOWER}-<%= this.{CLASS_NAME}.Id %>\">{FIELD_NAME}</label></dt>\r\n\t\t\t\t<dd><input id=\"{CLASS_NAME_LOWER}-{FIELD_NAME_LOWER}-<%= this.{CLASS_NAME}.Id %>\" value=\"<%= this.{CLASS_NAME}.{FIELD_NAME} %>\" class=\"required {JS_VALID_TEXT}\" name=\"<%= ParameterNames.{CLASS_NAME}.Field.{FIELD_NAME_UPPER} %>\" type=\"text\" /></dd>\r\n";
         private string fields = "";
 
@@ -29,7 +29,7 @@ namespace WebViewGenerator.PagesGenerators
 
         public void Execute(IEnumerable<string> selectedClassNames)
         {
-            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "\\TemplateFiles\\Pages\\EditPageFile.template");
+            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "/TemplateFiles/Pages/EditPageFile.template");
             string content = file.ReadToEnd();
             TextWriter writer;
             string parsedContent;
@@ -53,7 +53,7 @@ namespace WebViewGenerator.PagesGenerators
                 ProcessFields(className, type);
                 parsedContent = parsedContent.Replace("{FIELDS}", fields);
                 Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY + className);
-                writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY + className + "\\Edit.aspx");
+                writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY + className + "/Edit.aspx");
                 writer.Write(parsedContent);
                 writer.Flush();
                 writer.Close();

@@ -9,7 +9,7 @@ namespace WebViewGenerator.PagesGenerators
 
     public class LandingCodeBehindFileGenerator
     {
-        private const string DIRECTORY = "GeneratedFiles\\Web\\Pages\\v1\\default\\Admin\\";
+        private const string DIRECTORY = "GeneratedFiles/Web/Pages/v1/default/Admin/";
 
 
         public LandingCodeBehindFileGenerator()
@@ -27,7 +27,7 @@ namespace WebViewGenerator.PagesGenerators
 
         public void Execute(IEnumerable<string> selectedClassNames)
         {
-            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "\\TemplateFiles\\Pages\\LandingCodeBehindFile.template");
+            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "/TemplateFiles/Pages/LandingCodeBehindFile.template");
             string content = file.ReadToEnd();
             TextWriter writer;
             string parsedContent;
@@ -48,7 +48,7 @@ namespace WebViewGenerator.PagesGenerators
                 parsedContent = parsedContent.Replace("{SUPPORT_REQUEST_NAMESPACE}", Utilities.GetSupportRequestNameSpace(type.Namespace));
                 parsedContent = parsedContent.Replace("{NAMESPACE}", Utilities.GetLogicNameSpace(type.Namespace));
                 Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY + className);
-                writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY + className + "\\Landing.aspx.cs");
+                writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY + className + "/Landing.aspx.cs");
                 writer.Write(parsedContent);
                 writer.Flush();
                 writer.Close();

@@ -9,7 +9,7 @@ namespace WebViewGenerator.PagesGenerators
 
     public class ThumbnailsPageFileGenerator
     {
-        private const string DIRECTORY = "GeneratedFiles\\Web\\Pages\\v1\\default\\Admin\\";
+        private const string DIRECTORY = "GeneratedFiles/Web/Pages/v1/default/Admin/";
         private const string EVAL_FIELD = "\t\t\t\t\t<td><%# Eval(\"{0}\") %></td>";
         private const string HEADER_FIELD = "\t\t\t\t\t\t<th>{0}</th>";
         private string evalFields = "";
@@ -32,7 +32,7 @@ namespace WebViewGenerator.PagesGenerators
 
         public void Execute(IEnumerable<string> selectedClassNames)
         {
-            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "\\TemplateFiles\\Pages\\ThumbnailsPageFile.template");
+            TextReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + "/TemplateFiles/Pages/ThumbnailsPageFile.template");
             string content = file.ReadToEnd();
             TextWriter writer;
             string parsedContent;
@@ -58,7 +58,7 @@ namespace WebViewGenerator.PagesGenerators
                 parsedContent = parsedContent.Replace("{EVAL_FIELDS}", evalFields);
                 parsedContent = parsedContent.Replace("{HEADER_FIELDS}", headerFields);
                 Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY + className);
-                writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY + className + "\\Thumbnails.aspx");
+                writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + DIRECTORY + className + "/Thumbnails.aspx");
                 writer.Write(parsedContent);
                 writer.Flush();
                 writer.Close();
