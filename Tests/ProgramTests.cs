@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Core;
 using Xunit;
 
@@ -10,6 +11,26 @@ namespace Tests
 		public void MainWithTooFewArgumentsReturnsOne()
 		{
 			Assert.Equal(1, Generator.Program.Main(new[] { Sample.Assembly.Location, "12" }));
+		}
+
+		[Fact]
+		public void MainWritesEveryPartForEachClass()
+		{
+			string generatedFiles = AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles";
+			if (Directory.Exists(generatedFiles))
+			{
+				Directory.Delete(generatedFiles, true);
+			}
+			Assert.Equal(0, Generator.Program.Main(new[] { Sample.Assembly.Location, "30", "Shop.Model.Customer", "Shop.Model.Order" }));
+
+			foreach (string className in new[] { "Customer", "Order" })
+			{
+				Assert.Contains("interface I" + className + "Dao", Sample.Read("Model/Dao/I" + className + "Dao.cs"));
+				Assert.Contains("class Save" + className + "Action", Sample.Read("Logic/Save" + className + "Action.cs"));
+				Assert.Contains("class Nh" + className + "Dao", Sample.Read("Model/Dao/Nh" + className + "Dao.cs"));
+				Assert.Contains("Admin_" + className + "_Edit", Sample.Read("Web/Pages/v1/default/Admin/" + className + "/Edit.aspx"));
+			}
+			Assert.Contains("31011", Sample.Read("Web/States/Admin.Order.31000.graphml"));
 		}
 
 		[Fact]

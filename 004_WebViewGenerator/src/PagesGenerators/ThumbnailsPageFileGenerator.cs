@@ -71,7 +71,7 @@ namespace WebViewGenerator.PagesGenerators
             var totalCount = 0;
             foreach (MemberInfo info in type.GetMembers())
             {
-                if (totalCount > MAX_FIELD_COUNT)
+                if (totalCount >= MAX_FIELD_COUNT)
                     break;
                 if (info.MemberType != MemberTypes.Property) continue;
                 if (info.Name == "Id" || info.Name == "Version") continue;
