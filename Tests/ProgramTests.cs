@@ -16,7 +16,7 @@ namespace Tests
 		[Fact]
 		public void MainWritesEveryPartForEachClass()
 		{
-			string generatedFiles = AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles";
+			string generatedFiles = Sample.GeneratedPath("");
 			if (Directory.Exists(generatedFiles))
 			{
 				Directory.Delete(generatedFiles, true);

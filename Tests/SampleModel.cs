@@ -46,11 +46,19 @@ namespace Tests
 		public static readonly System.Reflection.Assembly Assembly = typeof(Shop.Model.Customer).Assembly;
 
 		/// <summary>
+		/// Gets the full path of a file or folder under GeneratedFiles
+		/// </summary>
+		public static string GeneratedPath(string path)
+		{
+			return AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles/" + path;
+		}
+
+		/// <summary>
 		/// Reads a file that a generator wrote under GeneratedFiles
 		/// </summary>
 		public static string Read(string path)
 		{
-			return File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles/" + path);
+			return File.ReadAllText(GeneratedPath(path));
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace Tests
 		{
 			new RolesCsvFileGenerator(Sample.Assembly).Execute(CLASSES, 12);
 
-			string[] lines = File.ReadAllLines(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "GeneratedFiles/Web/Utilities/Roles12.csv"));
+			string[] lines = File.ReadAllLines(Sample.GeneratedPath("Web/Utilities/Roles12.csv"));
 			Assert.Equal(new[] { "customer_admin,Admin/Customer", "order_admin,Admin/Order" }, lines);
 		}
 
@@ -45,7 +45,7 @@ namespace Tests
 			Assert.Matches("<regex field=\"customer_credit\" ErrorId=\"1200\\d\">", validators);
 			Assert.Matches("<and>\\s*<regex field=\"customer_name\" ErrorId=\"100\">", validators);
 			Assert.DoesNotContain("customer_lastorder", validators);
-			Assert.False(File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles/Web/Validators/Tag.validators.config"));
+			Assert.False(File.Exists(Sample.GeneratedPath("Web/Validators/Tag.validators.config")));
 
 			string errors = Sample.Read("Web/Content/v1/us/ErrorDictionary.12.xml");
 			string ageId = Regex.Match(validators, "field=\"customer_age\" ErrorId=\"(\\d+)\"").Groups[1].Value;
@@ -75,7 +75,7 @@ namespace Tests
 			string thumbnails = Sample.Read(folder + "Thumbnails.aspx");
 			Assert.Equal(3, Regex.Matches(thumbnails, "<th>\\w+</th>").Count);
 			Assert.Equal(3, Regex.Matches(thumbnails, "Eval\\(\"(Name|Age|Born|Credit|Rank)\"\\)").Count);
-			Assert.True(File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + "GeneratedFiles/" + "Web/Pages/v1/default/Admin/Order/Edit.aspx.cs"));
+			Assert.True(File.Exists(Sample.GeneratedPath("Web/Pages/v1/default/Admin/Order/Edit.aspx.cs")));
 		}
 	}
 }
