@@ -43,7 +43,7 @@ namespace DaoGenerator
 		/// <param name="selectedClassNames">The list of Dao names that are selected to have a Filter generated</param>
 		public void Execute(System.Collections.Generic.IEnumerable<string> selectedClassNames)
 		{
-			//GEt the Template
+			//Get the Template
 			TextReader tr = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"/TemplateFiles/FilterFile.template");
 
 			//Read all the text from the template file
@@ -59,7 +59,7 @@ namespace DaoGenerator
 				System.Type classType = Assembly.GetType(className);
 
 				//Get the name of the controller, and the name of the namespace
-				string daoclassName = classType.Name;
+				string daoClassName = classType.Name;
 				string nameSpace = Core.Utilities.GetFilterNameSpace(classType.Namespace);
 				string idType;
 
@@ -70,14 +70,14 @@ namespace DaoGenerator
 				idType = Core.Utilities.GetRealTypeFromMemberProperty(idProperty).Name;
 
 				//Replace everything we need to replace in the file
-				tempFileContent = tempFileContent.Replace(@"{CLASS_NAME}", daoclassName);
+				tempFileContent = tempFileContent.Replace(@"{CLASS_NAME}", daoClassName);
 				tempFileContent = tempFileContent.Replace(@"{NAMESPACE}", nameSpace);
 				tempFileContent = tempFileContent.Replace(@"{ID_TYPE}", Core.Utilities.GetCommonNameForType(idType));
 
 				//Create the directory
 				Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + DAO_DIRECTORY);
 
-				TextWriter twriter = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + DAO_DIRECTORY + daoclassName + "Filter.cs");
+				TextWriter twriter = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + DAO_DIRECTORY + daoClassName + "Filter.cs");
 
 				//Now write the file
 				twriter.Write(tempFileContent);

@@ -76,10 +76,8 @@ namespace NHibernateGenerator
 
         private string AddProperties(string classTemplate, Type classType)
         {
-            string propertyString = "";
-
             // create the id attribute/property for the file
-            propertyString = CreateIdNode(classType.GetMember("Id")[0]) + Environment.NewLine;
+            string propertyString = CreateIdNode(classType.GetMember("Id")[0]) + Environment.NewLine;
 
             // create the version property for the file
             propertyString += CreateVersionNode(classType.GetMember("Version")[0]) + Environment.NewLine;
@@ -145,9 +143,8 @@ namespace NHibernateGenerator
 
         private string ProcessIList(MemberInfo member)
         {
-            string ilistString = "";
             Type memberType = ((PropertyInfo)member).PropertyType.GetGenericArguments()[0];
-            ilistString = ILIST_MAPPING.Replace("{NAME}", member.Name);
+            string ilistString = ILIST_MAPPING.Replace("{NAME}", member.Name);
             ilistString = ilistString.Replace("{TABLE_NAME}", currentClassType.Name.ToLower() + "_" + member.Name.ToLower() + "_" + memberType.Name.ToLower());
             ilistString = ilistString.Replace("{KEY_COLUMN}", currentClassType.Name.ToLower() + "_" + member.Name.ToLower() + "_id");
             ilistString = ilistString.Replace("{FK_KEY_COLUMN}", "FK_" + currentClassType.Name.ToUpper() + "_" + member.Name.ToUpper() + "_" + memberType.Name.ToUpper());
@@ -160,16 +157,15 @@ namespace NHibernateGenerator
 
         private string ProcessManyToOne(MemberInfo member)
         {
-            string manytooneString = "";
             Type memberType = Utilities.GetRealTypeFromMemberProperty(member);
-            manytooneString = MANY_TO_ONE_MAPPING.Replace("{NAME}", member.Name);
-            manytooneString = manytooneString.Replace("{COLUMN}", member.Name.ToLower() + "_id");
-            manytooneString = manytooneString.Replace("{FULL_CLASS_NAME}", string.Format("{0}.{1}, {2}", memberType.Namespace, memberType.Name, memberType.Assembly.GetName().Name));
+            string manyToOneString = MANY_TO_ONE_MAPPING.Replace("{NAME}", member.Name);
+            manyToOneString = manyToOneString.Replace("{COLUMN}", member.Name.ToLower() + "_id");
+            manyToOneString = manyToOneString.Replace("{FULL_CLASS_NAME}", string.Format("{0}.{1}, {2}", memberType.Namespace, memberType.Name, memberType.Assembly.GetName().Name));
             string foreignKey = string.Format("FK_{0}_{1}", member.Name.ToUpper(), member.DeclaringType.Name.ToUpper());
 
-            manytooneString = manytooneString.Replace("{FOREIGN_KEY}", foreignKey);
+            manyToOneString = manyToOneString.Replace("{FOREIGN_KEY}", foreignKey);
 
-            return manytooneString;
+            return manyToOneString;
         }
 
         private string ProcessPrimitiveTypeProperty(MemberInfo member)
@@ -187,23 +183,21 @@ namespace NHibernateGenerator
 
         private string CreateIdNode(MemberInfo memberInfo)
         {
-            string IdString = "";
-            Type tempIDProperty = Utilities.GetRealTypeFromMemberProperty(memberInfo);
-            IdString = ID_MAPPING.Replace("{TYPE}", tempIDProperty.Name);
-            string idType = "native";
-            if (tempIDProperty == typeof (Guid))
+            Type idPropertyType = Utilities.GetRealTypeFromMemberProperty(memberInfo);
+            string idString = ID_MAPPING.Replace("{TYPE}", idPropertyType.Name);
+            string generatorType = "native";
+            if (idPropertyType == typeof (Guid))
             {
-                idType = "guid";
+                generatorType = "guid";
             }
-            IdString = IdString.Replace("{GENERATOR_TYPE}", idType);
-            return IdString;
+            idString = idString.Replace("{GENERATOR_TYPE}", generatorType);
+            return idString;
         }
 
         private string CreateVersionNode(MemberInfo memberInfo)
         {
-            string versionString = "";
-            Type tempVersionProperty = Utilities.GetRealType(((PropertyInfo)memberInfo).PropertyType);
-            versionString = VERSION_MAPPING.Replace("{TYPE}", tempVersionProperty.Name);
+            Type versionPropertyType = Utilities.GetRealType(((PropertyInfo)memberInfo).PropertyType);
+            string versionString = VERSION_MAPPING.Replace("{TYPE}", versionPropertyType.Name);
             return versionString;
         }
         #endregion

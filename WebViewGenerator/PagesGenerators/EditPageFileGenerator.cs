@@ -69,7 +69,6 @@ namespace WebViewGenerator.PagesGenerators
                 if (info.MemberType != MemberTypes.Property) continue;
                 if (info.Name == "Id" || info.Name == "Version") continue;
 
-                Type memberType = Utilities.GetRealTypeFromMemberProperty(info);
                 fields += SINGLE_FIELD.Replace("{CLASS_NAME}", className).Replace(
                     "{CLASS_NAME_LOWER}", className.ToLower()).Replace("{FIELD_NAME}", info.Name).Replace(
                         "{FIELD_NAME_UPPER}", info.Name.ToUpper()).Replace("{FIELD_NAME_LOWER}", info.Name.ToLower()).Replace(
